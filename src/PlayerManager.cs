@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PlayerManager : MonoBehaviour
+{
+    public class Player
+    {
+        public int Id;
+        public string Name;
+        public string Role;
+        public string CurrentRole;
+    }
+}
