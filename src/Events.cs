@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
-using ShadowFrame;
+
+namespace Mivarel;
 
 internal class Events {
     public Events ()

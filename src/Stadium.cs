@@ -1,5 +1,4 @@
 using UnityEngine;
-using ShadowFrame;
 
 public class Stadium : MonoBehaviour
 {

@@ -81,6 +81,7 @@ namespace Mivarel
             Globals.leagueID = Globals.tournamentDetails.allLeagues[currentLeagueNo].leagueID;
             Globals.lockStatusLeague = Globals.tournamentDetails.allLeagues[currentLeagueNo].lockStatus;
             Globals.leagueNo = currentLeagueNo;
+            Globals.selectedLeague = Globals.tournamentDetails.allLeagues[currentLeagueNo];
         }
 
         public void CreateLeaguedata()

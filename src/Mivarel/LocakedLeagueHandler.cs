@@ -128,6 +128,7 @@ public class LocakedLeagueHandler : MonoBehaviour
 							Globals.leagueID = Globals.tournamentDetails.allLeagues [leagueNo].leagueID;
 							Globals.lockStatusLeague = Globals.tournamentDetails.allLeagues[leagueNo].lockStatus;
 							Globals.leagueNo = leagueNo;
+							Globals.selectedLeague = Globals.tournamentDetails.allLeagues[leagueNo];
 
 
 							InitialFlowManager._instance.SetState (EInitialScreens.SelectLeague);

@@ -449,7 +449,7 @@ namespace Mivarel
                 endrag = false;
                 Globals.playerIDGround.Remove(id.text);
                 scroll.PlayerCurrentRole.text = position;
-                scroll.PlayerIsplaying.text = "true";
+                scroll.PlayerIsPlaying.text = "true";
                 name.text = gpdata.GroundPlayerName = scroll._playerName;
                 id.text = gpdata.GroundPlayerID = scroll._playerID;
                actualRole = gpdata.actualRole = scroll.PlayerPosition.text;
