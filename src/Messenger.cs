@@ -45,6 +45,8 @@ public static class Messenger
 
     public static void AddListener(string eventType, Action handler) { Add(eventType, handler); }
     public static void AddListener<T>(string eventType, Action<T> handler) { Add(eventType, handler); }
+    public static void AddListener<T, U>(string eventType, Action<T, U> handler) { Add(eventType, handler); }
+    public static void AddListener<T, U, V>(string eventType, Action<T, U, V> handler) { Add(eventType, handler); }
     public static void RemoveListener(string eventType, Action handler) { Remove(eventType, handler); }
     public static void RemoveListener<T>(string eventType, Action<T> handler) { Remove(eventType, handler); }
 

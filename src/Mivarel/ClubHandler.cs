@@ -94,6 +94,7 @@ namespace Mivarel
             else if(currentClubNo == -1)
             {
                 currentClubNo = ClubObject.Count - 1;
+                btn.SetActive(Globals.selectedLeague.allClubs[currentClubNo].isClubShow);
                 for (int i = 0; i < ClubObject.Count; i++)
                 {
                     ClubObject[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);

@@ -18,17 +18,17 @@ namespace Mivarel
             new[] { "DC", "DL", "DR" }, new[] { "DMC" }, new[] { "MC", "ML", "MR" }, new[] { "AMC", "AML", "AMR" }, new[] { "ST" }
         };
 
-        /// <summary>Counts the playing squad in each line, e.g. "4-4-2".</summary>
+        /// <summary>Counts the players on the ground in each line, e.g. "4  -  4  -  2" (the text's format in PlayerPositionDragged).</summary>
         public void SetFormationText()
         {
             List<string> counts = new List<string>();
             foreach (string[] line in formationLines)
             {
-                int n = Globals.squadPlayerDetails.allSquadPlayer.FindAll(p => p.isPlaying == "true" && System.Array.IndexOf(line, p.positionPlayer) >= 0).Count;
+                int n = Globals.squadPlayerDetails.allSquadPlayer.FindAll(p => Globals.playerIDGround.Contains(p.id) && System.Array.IndexOf(line, p.positionPlayer) >= 0).Count;
                 if (n > 0)
                     counts.Add(n.ToString());
             }
-            teamFormationText.text = string.Join("-", counts);
+            teamFormationText.text = string.Join("  -  ", counts);
         }
 
         public void ShowRoleArea(bool _show)
