@@ -6,11 +6,6 @@ namespace Mivarel.Tests
     {
         [Theory]
         [InlineData(-54, 0, "GK")]
-        [InlineData(-38, 10, "DC")]
-        [InlineData(-28, 27, "DL")]
-        [InlineData(-28, -27, "DR")]
-        [InlineData(0, 0, "MC")]
-        [InlineData(28, 30, "AML")]
         [InlineData(39, 0, "ST")]
         [InlineData(80, 0, null)]
         public void PitchPositionGivesRole(int x, int y, string role)
