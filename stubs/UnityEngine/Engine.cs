@@ -66,7 +66,6 @@ namespace UnityEngine
         public static float time => (float)Runtime.time;
         public static float deltaTime => EngineHost.deltaTime * timeScale;
         /// <summary>One physics step per frame, so the same as the frame delta.</summary>
-        public static float fixedDeltaTime => deltaTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => Runtime.frameCount;
     }

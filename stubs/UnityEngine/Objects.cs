@@ -17,7 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() => objectName;
         internal virtual void SetName(string value) => objectName = value;
 
-        public int GetInstanceID() => instanceId;
 
         // Unity's comparison: a destroyed object equals null, yet two distinct objects never equal each other.
         public static bool operator ==(Object a, Object b)
@@ -111,20 +110,6 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
-        /// <summary>The first T on this object or below it (depth first), skipping inactive objects unless asked.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy) return default;
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform child in transform.children)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
-                if (found != null) return found;
-            }
-            return default;
-        }
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         /// <summary>Creates the component (also through a non-public constructor); on an active object it wakes at once.</summary>
@@ -163,7 +148,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component
@@ -212,8 +196,6 @@ namespace UnityEngine
         /// <summary>Calls the method (by name, also private) after <paramref name="time"/> seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Runtime.invokes.Add(new Runtime.DelayedCall(this, methodName, Runtime.time + time));
         /// <summary>All of this script's pending Invokes, or those of one method.</summary>
-        public void CancelInvoke(string methodName = null) => Runtime.invokes.RemoveAll(c => c.target == this && (methodName == null || c.method == methodName));
-        public bool IsInvoking(string methodName = null) => Runtime.invokes.Any(c => c.target == this && (methodName == null || c.method == methodName));
 
         public static void print(object message) => Debug.Log(message);
     }

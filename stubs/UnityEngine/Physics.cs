@@ -266,9 +266,6 @@ namespace UnityEngine
             return best < float.PositiveInfinity;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-
         static List<T> Gather<T>(Func<T, bool> use) where T : Component
         {
             var found = new List<T>();

@@ -79,8 +79,6 @@ namespace UnityEngine.EventSystems
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 }
 
@@ -147,12 +145,9 @@ namespace UnityEngine.UI
         }
     }
 
-    /// <summary>No layout or scrolling: it holds its content and its normalized positions (vertical 1 = top, horizontal 0 = left).</summary>
     public class ScrollRect : UIBehaviour
     {
         public Transform content { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; } = 1f;
     }
 }
 

@@ -155,7 +155,6 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
 
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
     }
 }
 
@@ -202,8 +201,6 @@ namespace UnityEngine.Networking
             this.method = method;
             downloadHandler = new DownloadHandler();
         }
-
-        public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET");
 
         /// <summary>Like Unity: the string is URL-encoded and sent as application/x-www-form-urlencoded.</summary>
         public static UnityWebRequest Post(string url, string postData)
