@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Mivarel.Tests.TestScene;
 
 namespace Mivarel.Tests
 {
@@ -21,8 +22,6 @@ namespace Mivarel.Tests
                 list.Clear();
             Globals.movePlayerListDraggedObject = false;
         }
-
-        static T Part<T>(GameObject parent, string name) where T : Component => TestScene.Child(parent.transform, name).AddComponent<T>();
 
         static Sprite Bar(string colour) => Resources.Load<Sprite>("endurance_bar_" + colour);
 

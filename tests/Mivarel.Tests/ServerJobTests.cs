@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Mivarel.Tests.TestScene;
 
 namespace Mivarel.Tests
 {
@@ -33,8 +34,6 @@ namespace Mivarel.Tests
             Globals.allplayerListObject = new List<GameObject>();
             Globals.addPlayerListObjectGround = new List<GameObject>();
         }
-
-        static T Part<T>(Component parent, string name) where T : Component => TestScene.Child(parent.transform, name).AddComponent<T>();
 
         /// <summary>As the Inspector would: each text, image and object field gets its own child, then setup sets the rest.</summary>
         static T Wired<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component => TestScene.Make<T>(name, c =>

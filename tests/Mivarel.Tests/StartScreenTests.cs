@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Mivarel.Tests.TestScene;
 
 namespace Mivarel.Tests
 {
@@ -43,8 +44,6 @@ namespace Mivarel.Tests
             $"<club-list><club-list><id>{id}-club</id><name>{id} FC</name><is-show>true</is-show></club-list></club-list></league-list>";
 
         static Sprite NewSprite() => Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-
-        static T Part<T>(GameObject parent, string name) where T : Component => TestScene.Child(parent.transform, name).AddComponent<T>();
 
         [Fact]
         public void LeagueSelectionWrapsAndFollowsTheLeaguesLock()

@@ -27,5 +27,9 @@ namespace Mivarel.Tests
             go.transform.SetParent(parent);
             return go;
         }
+
+        /// <summary>A child object of parent holding a new T.</summary>
+        public static T Part<T>(GameObject parent, string name) where T : Component => Child(parent.transform, name).AddComponent<T>();
+        public static T Part<T>(Component parent, string name) where T : Component => Part<T>(parent.gameObject, name);
     }
 }
