@@ -12,6 +12,7 @@ namespace Mivarel
         public static LeagueChanger instance;
         public GameObject leaguePrefab,leagueParent;
         public GameObject Countinue_Btn;
+        public LocakedLeagueHandler lockedLeagueScreen;
         public Sprite[] league_logos;
         public Sprite[] league_trophies;
         void Start()

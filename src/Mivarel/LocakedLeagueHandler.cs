@@ -59,6 +59,7 @@ public class LocakedLeagueHandler : MonoBehaviour
 			print ("a");
 			CreateALLClubData (_no);
 			print ("b");
+			StartCoroutine (GetLockedClubImage (_no));
 		leagueName.text = Globals.tournamentDetails.allLeagues [_no].leagueName;
 			leagueAmount.text = "  Buy " + Globals.tournamentDetails.allLeagues [_no].price.ToString();
 			userCoin.text =Globals.tournamentDetails.userCoin.ToString()+" Coins";

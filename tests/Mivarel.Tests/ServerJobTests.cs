@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
@@ -54,29 +55,33 @@ namespace Mivarel.Tests
         string Popup => fk.errorPopup.gameObject.activeSelf ? fk.errorPopup.msg_Text.text : null;
         int ServerCoins => server.Read(s => s.Manager.Coins);
 
-        // F3: the league screen (LeagueChanger's list under leagueHead) moved to league `no`, whose lock opens the locked league screen.
+        // F3: the league screen (LeagueChanger's list under leagueHead) moved to league `no`, whose lock is tapped to open the locked league screen.
         LocakedLeagueHandler LockedLeague(int no, out InitialFlowManager flow, out GameObject head)
         {
             LeagueData League(string id, string name, int price, params string[] clubs) => new LeagueData { leagueID = id, leagueName = name, price = price,
-                lockStatus = price > 0, allClubs = clubs.Select(c => new ClubData { clubName = c, isClubShow = true }).ToList() };
+                lockStatus = price > 0, leagueTrophyImg = Constants.URL_BASE + "/images/leagues/" + id + ".png", allClubs = clubs.Select(c => new ClubData { clubName = c, isClubShow = true }).ToList() };
             Globals.tournamentDetails = new TournamentDetails { userCoin = 500, allLeagues = new List<LeagueData> {
                 League("league-1", "Premier League", 0, "Rovers"), League("league-2", "Champions League", 200, "Lions", "Eagles"), League("league-3", "Legends League", 5000, "Kings") } };
-            Globals.leagueTrophyImages = Enumerable.Range(0, 3).Select(_ => new Texture2D(4, 4)).ToList();
+            Globals.leagueTrophyImages = Globals.leagueLogoImages = Enumerable.Range(0, 3).Select(_ => new Texture2D(4, 4)).ToList();
             var screen = new GameObject("LeagueScreen");
             flow = TestScene.Make<InitialFlowManager>("InitialFlow", f => f.screens = new[] { new GameObject("StateScreen"), screen, new GameObject("ClubScreen") });
             flow.SetState(EInitialScreens.SelectLeague);
-            var item = Wired<LeagueMenuItem>("LeagueMenuItem", i => TestScene.Child(i.transform, "Lock_Image"));
+            var item = Wired<LeagueMenuItem>("LeagueMenuItem", i => TestScene.Child(i.transform, "Lock_Image").AddComponent<Button>());
             var leagueHead = head = TestScene.Child(screen.transform, "LeagueHead");
-            var changer = Wired<LeagueChanger>("LeagueChanger", c =>
-            {
-                c.leaguePrefab = item.gameObject; c.leagueParent = leagueHead;
-                c.league_logos = c.league_trophies = new Sprite[0];
-            }, screen.transform);
             var club = Wired<LockedClubMenuItem>("LockedClubMenuItem");
             var handler = Wired<LocakedLeagueHandler>("LockedLeagueScreen", h => { h.lockedclubPrefab = club.gameObject; h.leagueHead = leagueHead; }, screen.transform);
+            handler.gameObject.SetActive(false);
+            var changer = Wired<LeagueChanger>("LeagueChanger", c =>
+            {
+                c.leaguePrefab = item.gameObject; c.leagueParent = leagueHead; c.lockedLeagueScreen = handler;
+                c.league_logos = c.league_trophies = new Sprite[0];
+            }, screen.transform);
             EngineHost.Step();
             for (int i = 0; i < no; i++) changer.RightKeyPressed();
-            handler.SetLockedLeagueScreen(Globals.leagueNo);
+            leagueHead.transform.GetChild(no).Find("Lock_Image").GetComponent<Button>().OnPointerClick(new PointerEventData());
+            Assert.True(handler.gameObject.activeSelf);
+            Wait(() => handler.LeagueImage.sprite != null);
+            Assert.Equal(4, handler.LeagueImage.sprite.texture.width); // the server's blank png
             return handler;
         }
 

@@ -52,13 +52,14 @@ namespace Mivarel.Tests
                 League("league-1", "false") + League("league-2", "true") + League("league-3", "true") + "</league-list></hash>", typeof(TournamentDetails));
             var lastTrophy = new Texture2D(8, 8);
             Globals.leagueTrophyImages = new List<Texture2D> { null, null, lastTrophy };
+            Globals.leagueLogoImages = new List<Texture2D> { null, new Texture2D(6, 6), new Texture2D(7, 7) };
             Sprite[] trophies = { NewSprite(), NewSprite() };
             var prefab = new GameObject("LEAGUEMenuItem");
             var menuItem = prefab.AddComponent<LeagueMenuItem>();
             menuItem.leagueName = Part<TextMeshProUGUI>(prefab, "Name");
             menuItem.leagueLogo = Part<Image>(prefab, "Logo");
             menuItem.leagueTrophy = Part<Image>(prefab, "Trophy");
-            TestScene.Child(prefab.transform, "Lock_Image");
+            TestScene.Child(prefab.transform, "Lock_Image").AddComponent<Button>();
             var parent = new GameObject("Leagues");
             var continueButton = new GameObject("Continue");
             var changer = TestScene.Make<LeagueChanger>("LeagueScreen", c =>
@@ -72,6 +73,8 @@ namespace Mivarel.Tests
             Assert.Equal(new[] { "league-1", "league-2", "league-3" }, items.Select(t => t.name));
             Assert.Equal("league-2 name", items[1].GetComponent<LeagueMenuItem>().leagueName.text);
             Assert.Same(trophies[1], items[1].GetComponent<LeagueMenuItem>().leagueTrophy.sprite);
+            Assert.Same(Globals.leagueLogoImages[1], items[1].GetComponent<LeagueMenuItem>().leagueLogo.sprite.texture); // beyond the scene's sprites: the downloaded art
+            Assert.Same(lastTrophy, items[2].GetComponent<LeagueMenuItem>().leagueTrophy.sprite.texture);
             Assert.Equal(new[] { false, true, true }, items.Select(t => t.Find("Lock_Image").gameObject.activeSelf));
             Assert.Equal(new[] { true, false, false }, items.Select(t => t.gameObject.activeSelf));
             Assert.True(continueButton.activeSelf);
