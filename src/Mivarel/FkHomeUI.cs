@@ -10,7 +10,7 @@ namespace Mivarel
     {
         public enum EFkHomeScreens
         {
-            Home, Transfer, squadsetup
+            Home, Transfer, squadsetup, PlayerProfile
         }
 
         public static FkHomeUI _instance;
@@ -45,10 +45,31 @@ namespace Mivarel
 
         public void OpenHomeScreen()
         {
+            OpenScreen(EFkHomeScreens.Home);
+        }
+
+        public void OpenTransferScreen()
+        {
+            OpenScreen(EFkHomeScreens.Transfer);
+        }
+
+        public void OpenSquadSetupScreen()
+        {
+            OpenScreen(EFkHomeScreens.squadsetup);
+        }
+
+        public void OpenPlayerProfileScreen()
+        {
+            OpenScreen(EFkHomeScreens.PlayerProfile);
+        }
+
+        /// <summary>Shows only that screen; the one shown before is kept in prevScreen.</summary>
+        public void OpenScreen(EFkHomeScreens _screen)
+        {
             prevScreen = currentScreen;
-            currentScreen = EFkHomeScreens.Home;
+            currentScreen = _screen;
             for (int i = 0; i < screens.Length; i++)
-                screens[i].SetActive(i == (int)EFkHomeScreens.Home);
+                screens[i].SetActive(i == (int)_screen);
         }
     }
 }

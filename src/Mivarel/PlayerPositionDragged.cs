@@ -214,6 +214,7 @@ namespace Mivarel
         }
         public void OnDrag(PointerEventData eventData)
         {
+            transform.position = eventData.position;
         }
 
         public void OnEndDrag(PointerEventData eventData)
@@ -225,6 +226,8 @@ namespace Mivarel
                 PlayerPositionDragged script = Globals.addPlayerListObjectGround[i].GetComponent<PlayerPositionDragged>();
                 gameObject.tag = "UIDraggable";
             }
+            SetCurrentRoleInPosition();
+            squadPlayerManager.SetFormationText();
             SoundManager.Instance.PlaySquadPlacmentSound();
         }
 

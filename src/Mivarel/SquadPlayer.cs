@@ -33,6 +33,28 @@ namespace Mivarel
         public int x;
         [XmlElement("y-axis")]
         public int y;
+        [XmlElement("age")]
+        public string age;
+        [XmlElement("nationality")]
+        public string nationality;
+        [XmlElement("speciality")]
+        public string speciality;
+        [XmlElement("height")]
+        public string height;
+        [XmlElement("weight")]
+        public string weight;
+        [XmlElement("foot")]
+        public string foot;
+        [XmlElement("rating")]
+        public string rating;
+        [XmlElement("player-image")]
+        public string image;
+        [XmlElement("morale-message")]
+        public string moraleMessage;
+        [XmlElement("condition-message")]
+        public string restMessage;
+        [XmlElement("treatment-message")]
+        public string healthMessage;
 
         public void SetPlayerData(string position, int _x, int _y, int _endurance)
         {

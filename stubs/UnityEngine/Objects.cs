@@ -148,6 +148,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(Type type) => owner.GetComponent(type);
+        /// <summary>The T components on this object and all below it, on active objects.</summary>
+        public T[] GetComponentsInChildren<T>() => Below(transform).Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
+        static IEnumerable<Transform> Below(Transform t) => new[] { t }.Concat(t.children.SelectMany(Below));
     }
 
     public class Behaviour : Component

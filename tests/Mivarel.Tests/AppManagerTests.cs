@@ -309,8 +309,10 @@ namespace Mivarel.Tests
             Assert.True(records.allAchievement[0].unlockStatus && records.allAchievement[0].redeemStatus);
 
             var squad = (SquadPlayerDetails)XMLUtility.ObjectFromXML("<hash><formation>4-4-2</formation><players><player><id>player-1</id>" +
-                "<role>GK</role><current-role>GK</current-role><x-axis>3</x-axis><y-axis>0</y-axis></player></players></hash>", typeof(SquadPlayerDetails));
+                "<role>GK</role><current-role>GK</current-role><x-axis>3</x-axis><y-axis>0</y-axis><player-image>p-101.png</player-image>" +
+                "<condition-message>Player is fit.</condition-message></player></players></hash>", typeof(SquadPlayerDetails));
             Assert.Equal(("4-4-2", "player-1", "GK", 3), (squad.formation, squad.allSquadPlayer[0].id, squad.allSquadPlayer[0].actualRole, squad.allSquadPlayer[0].x));
+            Assert.Equal(("p-101.png", "Player is fit."), (squad.allSquadPlayer[0].image, squad.allSquadPlayer[0].restMessage));
         }
 
         [Theory]

@@ -17,8 +17,7 @@ namespace Mivarel.Tests
         public HomeScreenTests()
         {
             EngineHost.Reset();
-            foreach (IList list in new IList[] { Globals.playerIDGround, Globals.groundPlayerDataLst, Globals.allplayerListObject, Globals.allPlayerIDScrollView,
-                Globals.addPlayerListObjectGround, Globals.stPositionIndex, Globals.AMLPositionIndex, Globals.MLPositionIndex, Globals.DMLPositionIndex, Globals.DCPositionIndex })
+            foreach (IList list in new IList[] { Globals.stPositionIndex, Globals.AMLPositionIndex, Globals.MLPositionIndex, Globals.DMLPositionIndex, Globals.DCPositionIndex })
                 list.Clear();
             Globals.movePlayerListDraggedObject = false;
         }
@@ -67,78 +66,53 @@ namespace Mivarel.Tests
 
         static SquadPlayer Player(string id, string role, string endurance) => new SquadPlayer
         {
-            id = id, knownName = "Name " + id, jerseyNumber = id.Substring(1), actualRole = role, endurance = endurance, treatment = "70", morale = "60", condition = "50"
+            id = id, knownName = "Name " + id, jerseyNumber = id.Substring(1), actualRole = role, endurance = endurance, treatment = "70", morale = "60", condition = "50", rating = "3"
         };
 
         static SquadPlayer Squad(string id) => Globals.squadPlayerDetails.allSquadPlayer.Find(p => p.id == id);
 
         static Scrolling ListItem(string id) => Globals.allplayerListObject[Globals.allPlayerIDScrollView.IndexOf(id)].GetComponent<Scrolling>();
 
-        /// <summary>The squad screen: its list items (as the list builds them) and two ground players, at DC and ST.</summary>
+        /// <summary>The squad screen (see TestScene.SquadScreen) shown with three players: the screen builds their rows, the two ground players take the first two.</summary>
         PlayerPositionDragged[] SquadScene(params GameObject[] gridCells)
         {
-            var players = new[] { Player("p1", "DF", "80"), Player("p2", "MF", "50"), Player("p3", "FW", "10") };
-            Globals.squadPlayerDetails = new SquadPlayerDetails { allSquadPlayer = players.ToList() };
-            foreach (SquadPlayer p in players)
-            {
-                var go = new GameObject("Item " + p.id);
-                go.AddComponent<Image>();
-                go.AddComponent<Button>();
-                GameObject[] c = Enumerable.Range(0, 10).Select(i => TestScene.Child(go.transform, "Child" + i)).ToArray();
-                var s = go.AddComponent<Scrolling>();
-                s.PlayerRoleText = c[0].AddComponent<TextMeshProUGUI>();
-                s.PlayerIsPlaying = c[1].AddComponent<TextMeshProUGUI>();
-                s.PlayerPosition = c[2].AddComponent<TextMeshProUGUI>();
-                c[4].AddComponent<TextMeshProUGUI>().text = p.id;
-                s.PlayerInformationIcon = c[5];
-                c[5].AddComponent<Image>();
-                s.PlayerCurrentRole = Part<TextMeshProUGUI>(c[9], "Role");
-                s.PlayerPosition.text = s._playerActualRole = p.actualRole;
-                (s._playerID, s._playerName, s._jurseyNumber, s._playerRating) = (p.id, p.knownName, p.jerseyNumber, "3");
-                (s._playerEndurance, s._playerInjury, s._playerMorale, s._playerCondition) = (p.endurance, p.treatment, p.morale, p.condition);
-                Globals.allplayerListObject.Add(go);
-                Globals.allPlayerIDScrollView.Add(p.id);
-            }
-            formation = new GameObject("Formation").AddComponent<TextMeshProUGUI>();
-            TestScene.Make<SquadPlayerManage>("SquadSetUpScreen", m => { m.teamFormationText = formation; m.roleArea = new GameObject("RoleArea"); });
-            var none = new List<Transform>();
-            TestScene.Make<GameManager>("GameManager", g =>
-            {
-                g.blackColorImage = Color.black;
-                g.STPositionGrid = gridCells.Select(c => c.transform).ToList();
-                g.AMLPositionGrid = g.MLPositionGrid = g.DMLPositionGrid = g.DLPositionGrid = none;
-            });
-            var ground = new[] { new Vector3(-380, 0, 0), new Vector3(390, 0, 0) }.Select(at => TestScene.Make<PlayerPositionDragged>("GroundPlayer", g =>
-            {
-                g.transform.localPosition = at;
-                g.name = Part<TextMeshProUGUI>(g.gameObject, "Name");
-                g.endurance = Part<Image>(g.gameObject, "Endurance");
-                g.id = Part<TextMeshProUGUI>(g.gameObject, "Id");
-                g.informationIconBar = TestScene.Child(g.transform, "WrongPosition");
-                g.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(100, 100);
-            })).ToArray();
+            Globals.squadPlayerDetails = new SquadPlayerDetails { allSquadPlayer = new List<SquadPlayer> { Player("p1", "DF", "80"), Player("p2", "MF", "50"), Player("p3", "FW", "10") } };
+            SquadPlayerManage screen = SquadScreen(gridCells);
+            formation = screen.teamFormationText;
+            screen.gameObject.SetActive(true);
             EngineHost.Step();
-            return ground;
+            return screen.GetComponentsInChildren<PlayerPositionDragged>();
         }
 
-        /// <summary>Drags a list item (layer 9) onto a ground player and off it again.</summary>
+        /// <summary>A user's drag of a ground player to a place of the pitch.</summary>
+        static void DragGroundPlayer(PlayerPositionDragged player, float x, float y)
+        {
+            var pointer = new PointerEventData { position = new Vector2(x, y) };
+            player.OnBeginDrag(pointer);
+            player.OnDrag(pointer);
+            player.OnEndDrag(pointer);
+        }
+
+        /// <summary>A user's drag of a list row onto a ground player, where it is dropped.</summary>
         static void DropListItem(string id, PlayerPositionDragged onto)
         {
-            GameObject item = ListItem(id).gameObject;
-            item.GetComponent<Scrolling>().OnBeginDrag(new PointerEventData());
-            item.layer = 9;
-            item.AddComponent<BoxCollider2D>().isTrigger = true;
-            item.transform.position = onto.transform.position;
+            Scrolling row = ListItem(id);
+            row.OnBeginDrag(new PointerEventData());
+            row.OnDrag(new PointerEventData { position = onto.transform.position });
             EngineHost.Step();
-            item.transform.position = new Vector3(5000, 5000, 0);
+            row.OnEndDrag(new PointerEventData());
             EngineHost.Step();
         }
 
         [Fact]
-        public void SquadSetupFillsTheGroundFollowsPositionsAndTakesADroppedPlayer()
+        public void SquadSetupBuildsTheListFillsTheGroundAndTakesDraggedPlayers()
         {
             PlayerPositionDragged[] ground = SquadScene();
 
+            Assert.Equal(new[] { "p1", "p2", "p3" }, Globals.allplayerListObject.Select(r => r.transform.GetChild(4).GetComponent<TextMeshProUGUI>().text));
+            Assert.All(Globals.allplayerListObject, r => Assert.Equal("SquadList", r.transform.parent.name));
+            Assert.Equal(("Name p3", "FW", 0.1f), (ListItem("p3").PlayerName.text, ListItem("p3").PlayerPosition.text, ListItem("p3").enduranceBar.fillAmount));
+            Assert.Equal(ground.Select(g => g.gameObject), Globals.addPlayerListObjectGround);
             Assert.Equal(("p1", "Name p2"), (ground[0].id.text, ground[1].name.text));
             Assert.Equal(new[] { "true", "true", "" }, Globals.allPlayerIDScrollView.Select(id => ListItem(id).PlayerIsPlaying.text));
             Assert.Equal((0.8f, 0.5f), (ground[0].endurance.fillAmount, ground[1].endurance.fillAmount));
@@ -147,12 +121,16 @@ namespace Mivarel.Tests
             Assert.Equal((false, true), (ground[0].informationIconBar.activeSelf, ground[1].informationIconBar.activeSelf));
             Assert.Equal("1  -  1", formation.text);
 
-            ground[1].transform.localPosition = Vector3.zero;
-            ground[1].SetCurrentRoleInPosition();
+            DragGroundPlayer(ground[1], 0, 0); // the midfielder to the centre: MC, his own role
             Assert.Equal(("MC", 0, 0), (Squad("p2").positionPlayer, Squad("p2").x, Squad("p2").y));
             Assert.False(ground[1].informationIconBar.activeSelf);
+            DragGroundPlayer(ground[0], 0, -275); // the defender to the right midfield
+            Assert.Equal(("MR", 0, -28), (Squad("p1").positionPlayer, Squad("p1").x, Squad("p1").y));
+            Assert.True(ground[0].informationIconBar.activeSelf);
+            Assert.Equal("2", formation.text);
 
             DropListItem("p3", ground[1]);
+            Assert.Equal(new Vector3(0, -3000, 0), ListItem("p3").transform.localPosition); // back in its place in the list
             Assert.Equal("p2", PlayerPositionDragged.DraggedObjectId);
             Assert.Equal(("p3", "Name p3", "MC"), (ground[1].id.text, ground[1].name.text, Squad("p3").positionPlayer));
             Assert.Equal(new[] { "p1", "p3" }, Globals.playerIDGround.OrderBy(id => id));
@@ -178,8 +156,7 @@ namespace Mivarel.Tests
         public void AGroundPlayerOffThePlayingAreasGoesBackToTheCentre()
         {
             PlayerPositionDragged[] ground = SquadScene();
-            ground[0].transform.localPosition = new Vector3(900, 900, 0);
-            ground[0].SetCurrentRoleInPosition();
+            DragGroundPlayer(ground[0], 900, 900);
             Assert.Equal(Vector3.zero, ground[0].transform.localPosition);
             Assert.Equal("MC", Squad("p1").positionPlayer);
             Assert.True(ground[0].informationIconBar.activeSelf);

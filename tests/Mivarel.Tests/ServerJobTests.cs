@@ -9,7 +9,7 @@ using static Mivarel.Tests.TestScene;
 namespace Mivarel.Tests
 {
     /// <summary>The jobs that talk to the game server: F3 locked league, H2 records, H4 coin pack, H7 profile, R1 daily reward.</summary>
-    public class ServerJobTests : IClassFixture<ServerFixture>, IDisposable
+    public class ServerJobTests : IClassFixture<ServerFixture>
     {
         const string Token = "mivarel-demo-token";
         readonly ServerFixture server;
@@ -30,12 +30,6 @@ namespace Mivarel.Tests
             home = Wired<FkHomeUI>("FkHomeUI", h => { h.coinAnimator = Part<Animator>(h, "CoinAnimation"); h.screens = new GameObject[0]; });
         }
 
-        public void Dispose() // the squad lists this class fills, left empty for the next
-        {
-            Globals.allplayerListObject = new List<GameObject>();
-            Globals.addPlayerListObjectGround = new List<GameObject>();
-        }
-
         /// <summary>As the Inspector would: each text, image and object field gets its own child, then setup sets the rest.</summary>
         static T Wired<T>(string name, Action<T> setup = null, Transform parent = null) where T : Component => TestScene.Make<T>(name, c =>
         {
@@ -46,9 +40,6 @@ namespace Mivarel.Tests
                     f.SetValue(c, TestScene.Child(c.transform, f.Name).AddComponent(f.FieldType));
             setup?.Invoke(c);
         }, parent);
-
-        static TextMeshProUGUI[] Texts(Component parent, params string[] texts) =>
-            texts.Select((t, i) => { var x = Part<TextMeshProUGUI>(parent, "Text" + i); x.text = t; return x; }).ToArray();
 
         static T[] Items<T>(GameObject parent) => Enumerable.Range(0, parent.transform.childCount).Select(i => parent.transform.GetChild(i).GetComponent<T>()).ToArray();
         static void Wait(Func<bool> done) => Assert.True(EngineHost.StepUntil(done));
@@ -200,21 +191,34 @@ namespace Mivarel.Tests
             Assert.False(fk.loadingScreen.activeSelf);
         }
 
-        // H7: the profile screen, opened from `from`.
-        PlayerProfileData Profile(FkHomeUI.EFkHomeScreens from)
+        // H7: the profile screen, hidden until FkHomeUI opens it, among the home screens.
+        PlayerProfileData ProfileScreen(GameObject squadScreen = null)
         {
-            home.prevScreen = from;
+            var screen = new GameObject("PlayerProfileScreen");
+            screen.SetActive(false);
+            home.screens = new[] { new GameObject("Home"), new GameObject("TransferCentre"), squadScreen ?? new GameObject("SquadSetUpScreen"), screen };
             return Wired<PlayerProfileData>("PlayerProfile", p =>
             {
                 for (int i = 0; i < 5; i++) Part<Image>(p.rating.transform, "Star" + i);
                 p.AddMoreButton = new[] { TestScene.Child(p.transform, "AddTreatment"), TestScene.Child(p.transform, "AddMorale"), TestScene.Child(p.transform, "AddRest") };
-            });
+            }, screen.transform);
         }
 
-        static SquadPlayerProfile SquadProfile(string id, string treatment, string morale, string condition) => new SquadPlayerProfile { PlayerID = id, PlayerName = "Rob Stone",
-            PlayerAge = "24", PlayerNationality = "England", PlayerSpeciality = "Tackling", PlayerHeight = "183", PlayerWeight = "9", PlayerFoot = "Left",
-            PlayerInjuries = treatment, PlayerMorale = morale, PlayerCondition = condition, PlayerRating = "3", PlayerImage = Constants.URL_BASE + "/images/players/p-102.png",
-            playerInjuryMessage = "Player has a minor knock.", playerMoraleMessage = "Player is content.", playerConditionMessage = "Player needs some rest." };
+        /// <summary>The squad screen, shown, with the server's player-2 and player-3 (at full values); the test taps a row.</summary>
+        PlayerProfileData SquadProfile()
+        {
+            SquadPlayer P(string id, string treatment, string morale, string condition) => new SquadPlayer { id = id, knownName = "Rob Stone", jerseyNumber = "4", actualRole = "DF",
+                endurance = "52", treatment = treatment, morale = morale, condition = condition, age = "24", nationality = "England", speciality = "Tackling", height = "183", weight = "9",
+                foot = "Left", rating = "3", image = Constants.URL_BASE + "/images/players/p-102.png",
+                healthMessage = "Player has a minor knock.", moraleMessage = "Player is content.", restMessage = "Player needs some rest." };
+            Globals.squadPlayerDetails = new SquadPlayerDetails { allSquadPlayer = new List<SquadPlayer> { P("player-2", "40", "55", "60"), P("player-3", "100", "100", "100") } };
+            PlayerProfileData profile = ProfileScreen(TestScene.SquadScreen().gameObject);
+            home.OpenSquadSetupScreen();
+            EngineHost.Step();
+            return profile;
+        }
+
+        static void Tap(GameObject row) => row.GetComponent<Button>().OnPointerClick(new PointerEventData());
 
         static string[] Sprites(params Image[] images) => images.Select(i => i.sprite?.name).ToArray();
 
@@ -225,8 +229,11 @@ namespace Mivarel.Tests
                 nationality = "Wales", speciality = "Pace", height = "8", weight = "75", foot = "Right", treatment = "80", morale = "35", condition = "100", rating = 4,
                 moraleMessage = "Player is unhappy.", healthMessage = "Player is fit.", restMessage = "Player is fresh." } };
             Globals.playerProfileImage = new Texture2D(6, 6);
+            var p = ProfileScreen();
 
-            var p = Profile(FkHomeUI.EFkHomeScreens.Transfer);
+            home.OpenTransferScreen();
+            home.OpenPlayerProfileScreen();
+            Assert.True(p.isActiveAndEnabled);
             Assert.All(p.AddMoreButton, b => Assert.False(b.activeSelf));
             Assert.Equal(new[] { "Leo Marsh", "21", "Wales", "Pace", "", "75", "Right", "80%", "35%", "100%", "Player is unhappy.", "Player is fit.", "Player is fresh." },
                 new[] { p.name, p.age, p.nationality, p.speciality, p.height, p.weight, p.foot, p.treatmentValue, p.moraleValue, p.conditionValue, p.moraleText, p.healthText, p.restText }.Select(t => t.text));
@@ -236,29 +243,15 @@ namespace Mivarel.Tests
         }
 
         [Fact]
-        public void ProfileFromSquadAddsTreatmentFromTheServer()
+        public void ProfileFromASquadRowAddsTreatmentFromTheServer()
         {
-            var squad = new GameObject("SquadSetUpScreen"); // behind the profile, hidden
-            squad.SetActive(false);
-            var row = TestScene.Make<Scrolling>("ListPlayer", s =>
-            {
-                var t = Texts(s, "Rob Stone", "DC", "true", "DC", "player-2");
-                (s.PlayerRoleText, s.PlayerIsPlaying, s.PlayerPosition, s.enduranceBar) = (t[1], t[2], t[3], Part<Image>(s, "Endurance"));
-            }, squad.transform);
-            var ground = TestScene.Make<PlayerPositionDragged>("GroundPlayer", g =>
-            {
-                var t = Texts(g, "Rob Stone", "DC", "player-2");
-                (g.name, g.id, g.endurance) = (t[0], t[2], Part<Image>(g, "Endurance"));
-            }, squad.transform);
-            Globals.allplayerListObject = new List<GameObject> { row.gameObject };
-            Globals.addPlayerListObjectGround = new List<GameObject> { ground.gameObject };
-            Globals.squadPlayerDetails = new SquadPlayerDetails { allSquadPlayer = new List<SquadPlayer> {
-                new SquadPlayer { id = "player-2", treatment = "40", morale = "55", condition = "60", endurance = "52" } } };
-            Globals.squadPlayerProfile = SquadProfile("player-2", "40", "55", "60");
-
-            var p = Profile(FkHomeUI.EFkHomeScreens.squadsetup);
+            var p = SquadProfile();
+            Tap(Globals.allplayerListObject[0]);
+            Assert.Equal((FkHomeUI.EFkHomeScreens.squadsetup, FkHomeUI.EFkHomeScreens.PlayerProfile), (home.prevScreen, home.currentScreen));
+            Assert.True(p.isActiveAndEnabled);
             Assert.All(p.AddMoreButton, b => Assert.True(b.activeSelf));
-            Assert.Equal(("Rob Stone", "183", "", "40%"), (p.name.text, p.height.text, p.weight.text, p.treatmentValue.text));
+            Assert.Equal(("Rob Stone", "24", "England", "Tackling", "183", "", "Left"), (p.name.text, p.age.text, p.nationality.text, p.speciality.text, p.height.text, p.weight.text, p.foot.text));
+            Assert.Equal(("40%", "55%", "60%", "Player has a minor knock."), (p.treatmentValue.text, p.moraleValue.text, p.conditionValue.text, p.healthText.text));
             Assert.Equal(new[] { "bar_2", "bar_3", "bar_3" }, Sprites(p.treatmentFillBar, p.moraleFillBar, p.conditionFillBar));
             Wait(() => p.image.sprite != null);
             Assert.Equal(4, p.image.sprite.texture.width); // the server's blank png
@@ -269,10 +262,16 @@ namespace Mivarel.Tests
             Assert.Equal(("60%", .6f, "Player has a minor knock."), (p.treatmentValue.text, p.treatmentFillBar.fillAmount, p.healthText.text));
             Assert.Equal(new[] { "bar_3", "bar_3", "bar_3" }, Sprites(p.treatmentFillBar, p.moraleFillBar, p.conditionFillBar));
             Assert.Equal(("2", 2, "10000"), (home.healthText.text, Globals.health_Count, home.moneyText.text));
+            Scrolling row = Globals.allplayerListObject[0].GetComponent<Scrolling>();
+            var ground = Globals.addPlayerListObjectGround[0].GetComponent<PlayerPositionDragged>();
             Assert.Equal(("58", "60", .58f), (row._playerEndurance, row._playerInjury, row.enduranceBar.fillAmount));
             Assert.Equal(("60", "endurance_bar_yellow"), (ground.heath, ground.endurance.sprite.name));
             Assert.Equal(("60", "58"), (Globals.squadPlayerDetails.allSquadPlayer[0].treatment, Globals.squadPlayerDetails.allSquadPlayer[0].endurance));
             Assert.Equal("60", Globals.squadPlayerProfile.PlayerInjuries);
+
+            home.OpenSquadSetupScreen();
+            Tap(Globals.allplayerListObject[0]); // opened again: the values the add more button brought
+            Assert.Equal("60%", p.treatmentValue.text);
         }
 
         [Theory]
@@ -281,8 +280,8 @@ namespace Mivarel.Tests
         [InlineData("rest")]
         public void AddMoreAtFullValueSendsNothing(string type)
         {
-            Globals.squadPlayerProfile = SquadProfile("player-3", "100", "100", "100");
-            var p = Profile(FkHomeUI.EFkHomeScreens.squadsetup);
+            var p = SquadProfile();
+            Tap(Globals.allplayerListObject[1]);
             Wait(() => EngineHost.pendingWebRequests == 0);
 
             p.ConMorTreatButtonClick(type);
