@@ -100,12 +100,12 @@ namespace Mivarel
             if (matchManager.lastTouched.tag == "GoalKeeper_Oponent" || matchManager.lastTouched.transform.parent.tag == "GoalKeeper_Oponent")
                 lastTouchedTeam = "OpponentTeam";
 
-            if (this.gameObject.tag == "Corner_Oponent" && matchManager.lastTouched.tag == "HomeTeam")
+            if (this.gameObject.tag == "Corner_Oponent" && lastTouchedTeam == "HomeTeam")
             {
                 return false;
             }
 
-            if (this.gameObject.tag != "Corner_Oponent" && matchManager.lastTouched.tag == "OpponentTeam")
+            if (this.gameObject.tag != "Corner_Oponent" && lastTouchedTeam == "OpponentTeam")
             {
                 return false;
             }

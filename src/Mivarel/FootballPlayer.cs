@@ -372,7 +372,7 @@ namespace Mivarel
 		{
 			foreach (var player in team_players) {
 				var posInLocalSpace = transform.InverseTransformPoint (player.transform.position);
-				if (Mathf.Abs (posInLocalSpace.z) < 5f ) {
+				if (player != gameObject && Mathf.Abs (posInLocalSpace.z) < 5f ) {
 					return true;
 				}
 			}
@@ -961,7 +961,7 @@ namespace Mivarel
 								gameObject.GetComponent<FootballPlayer> ().temporallyUnselectable = true;
 							} else {
 
-								timeToTakeStepBack = 0f;
+								footBall.owner.GetComponent<FootballPlayer> ().timeToTakeStepBack = 0f;
 								footBall.owner.GetComponent<FootballPlayer> ().state = Player_State.ONE_STEP_BACK;
 								footBall.owner.GetComponent<FootballPlayer> ().timeToBeSelectable = 2.0f;
 								footBall.owner.GetComponent<FootballPlayer> ().temporallyUnselectable = true;

@@ -76,6 +76,7 @@ namespace Mivarel
                         if (transitionTimer > 1.0f)
                         {
                             state = GoalKeeper_State.STOLE_BALL;
+                            capsuleCollider.direction = 1;
                         }
                         break;
                     }
@@ -282,7 +283,7 @@ namespace Mivarel
 
                         transform.LookAt(initial_Position);
                         float along_Z = Mathf.Clamp(stamina / (32f * 2), 0.5f, 1);
-                        transform.position += transform.forward * speedFactor * Time.deltaTime * along_Z;
+                        transform.position += transform.forward * Mathf.Min(speedFactor * Time.deltaTime * along_Z, localTarget.magnitude);
 
                         if (localTarget.magnitude < 0.1f)
                         {

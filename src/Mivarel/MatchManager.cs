@@ -138,7 +138,7 @@ namespace Mivarel
             {
                 aiTeamTactics = Tactics.Balanced;
             }
-            else if (tmp > 30 && tmp < 60)
+            else if (tmp >= 30 && tmp < 60)
             {
                 aiTeamTactics = Tactics.Defencive;
             }
@@ -506,7 +506,7 @@ namespace Mivarel
                     {
                         // OpponentTeam
 
-                        if (whoLastTouched.tag == "HomeTeam")
+                        if (lastTouchBy_TeamName == "HomeTeam")
                         {
                             state = GamePlayState.SAVE_GOAL;
                             break;
@@ -516,7 +516,7 @@ namespace Mivarel
                     {
                         // home team
 
-                        if (whoLastTouched.tag == "OpponentTeam")
+                        if (lastTouchBy_TeamName == "OpponentTeam")
                         {
                             state = GamePlayState.SAVE_GOAL;
                             break;

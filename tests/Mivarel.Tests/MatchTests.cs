@@ -275,6 +275,25 @@ namespace Mivarel.Tests
             Assert.Equal(maxPos, player.maxPos, 3);
         }
 
+        [Fact]
+        public void CarrierWithNoTeammateLevelKeepsTheBallWhenPassTimerRunsOut()
+        {
+            MatchScene scene = Scene(true);
+            FootballPlayer carrier = Team("HomeTeam")[0];
+            foreach (FootballPlayer p in Team("HomeTeam").Concat(Team("OpponentTeam")))
+            {
+                p.state = FootballPlayer.Player_State.WAIT_FOR_FREE_KICK; // stands still, far ahead of the carrier
+                p.transform.position = new Vector3(p.CompareTag("HomeTeam") ? 10f : 30f, 1.5f, p.transform.position.z);
+            }
+            carrier.transform.position = new Vector3(-30f, 1.5f, 0f);
+            carrier.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            scene.ball.owner = carrier.gameObject;
+            carrier.state = FootballPlayer.Player_State.HOME_TEAM_CONTROLLING;
+
+            Assert.False(RunUntil(() => carrier.state == FootballPlayer.Player_State.PASSING, 1.5f)); // the pass timer (1 s) runs out
+            Assert.Same(carrier.gameObject, scene.ball.owner);
+        }
+
         [Theory]
         [InlineData(60f, 0f, 30f, 40f, 28.1f, 28.1f)]
         [InlineData(-60f, 38f, -10f, 0f, 35f, 35f)] // clamped to the side
