@@ -67,6 +67,11 @@ namespace Mivarel
         }
         public void ShowClubHighLight()
         {
+            if (ClubObject.Count == 0)
+            {
+                btn.SetActive(false);
+                return;
+            }
             if(currentClubNo >= 0 && currentClubNo < ClubObject.Count)
             {
                 if (Globals.selectedLeague.allClubs[currentClubNo].isClubShow == false)

@@ -5,7 +5,7 @@ namespace Mivarel
     {
         public const string TAG_FOOTBALL = "Ball";
         public const string KEY_OUTH_TOKEN = "access_token";
-        public const string URL_BASE="http://203.0.113.10";
+        public const string URL_BASE="https://203.0.113.10";
     public const string RESPONSE_ERROR = "\"responseCode\":501";
 
         public const string TOKEN_AUTHTOKEN = "AUTHTOKEN";

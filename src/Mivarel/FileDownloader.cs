@@ -130,8 +130,12 @@ namespace Mivarel
 			foreach (KeyValuePair<string, Coroutine> kvp in AllDownloadCoroutinesDict) {
 				StopCoroutine (kvp.Value);
 			}
+			foreach (WWW www in AllDownloadWWW.Values) {
+				www.Dispose ();
+			}
 			AllDownloadWWW.Clear ();
 			AllDownloadCoroutinesDict.Clear ();
+			Globals.DownloadInProgress = false;
 		}
 	}
 }

@@ -45,6 +45,11 @@ namespace Mivarel
         }
         public void ShowLeagueData()
         {
+            if (selectLeague.Count == 0)
+            {
+                Countinue_Btn.SetActive(false);
+                return;
+            }
             if (currentLeagueNo >=0 && currentLeagueNo < selectLeague.Count)
             {
                 for (int i = 0; i < selectLeague.Count; i++)

@@ -71,9 +71,11 @@ public class LocakedLeagueHandler : MonoBehaviour
 			yield return www;
 			if(string.IsNullOrEmpty(www.error)){
 
-				LeagueImage.sprite = Sprite.Create( www.texture, new Rect (0, 0, www.texture.width, www.texture.height), new Vector2 (0.5f, 0.5f));
+				Texture2D texture = www.texture;
+				LeagueImage.sprite = Sprite.Create( texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 			}
 			Messenger.Broadcast(Events.REMOVE_LOADING_SCREEN);
+			www.Dispose();
 
 		}
 
@@ -106,7 +108,7 @@ public class LocakedLeagueHandler : MonoBehaviour
 			//bodydata
 			byte[] rawData = form.data;
 
-			string url = "http://203.0.113.10/managers/purchase_league.json";
+			string url = "https://203.0.113.10/managers/purchase_league.json";
 
 			WWW www = new WWW(url, rawData, headers);
 			yield return www;
@@ -153,6 +155,7 @@ public class LocakedLeagueHandler : MonoBehaviour
 			{
 				FKManager.Instance.ShowErrorPopup("Something went wrong.");
 			}
+			www.Dispose();
 		}
 }
 }

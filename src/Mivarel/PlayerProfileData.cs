@@ -202,8 +202,12 @@ namespace Mivarel
             yield return www;
             if (string.IsNullOrEmpty(www.error))
             {
-                image.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(.5f, 0.5f));
+                Texture2D texture = www.texture;
+                image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, 0.5f));
             }
+            else
+                image.sprite = null;
+            www.Dispose();
         }
 
 
@@ -279,7 +283,7 @@ namespace Mivarel
             headers.Add("Accept", "application/mivarel.com; version=1");
 
             byte[] rawData = form.data;
-            string url = "http://203.0.113.10/players/update_player_endurance.json";
+            string url = "https://203.0.113.10/players/update_player_endurance.json";
             WWW www = new WWW(url, rawData, headers);
             yield return www;
 
@@ -309,6 +313,7 @@ namespace Mivarel
             }
             else
                 FKManager.Instance.ShowErrorPopup("Something went wrong.");
+            www.Dispose();
 
         }
 

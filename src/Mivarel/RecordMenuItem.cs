@@ -66,7 +66,7 @@ public class RecordMenuItem : MonoBehaviour {
 			//bodydata
 			byte[] rawData = form.data;
 
-			string url = "http://203.0.113.10/managers/redeem_achievement.json";
+			string url = "https://203.0.113.10/managers/redeem_achievement.json";
 
 			WWW www = new WWW(url, rawData, headers);
 			yield return www;
@@ -74,11 +74,12 @@ public class RecordMenuItem : MonoBehaviour {
 			if(string.IsNullOrEmpty(www.error))
 			{
 				
-				Globals.achievementDetails = (AchievementDetails)XMLUtility.ObjectFromXML(www.text, typeof(AchievementDetails));
-				if(Globals.achievementDetails != null)
+				AchievementDetails achievementDetails = (AchievementDetails)XMLUtility.ObjectFromXML(www.text, typeof(AchievementDetails));
+				if(achievementDetails != null)
 				{
-					if(Globals.achievementDetails.responseCode == 200)
+					if(achievementDetails.responseCode == 200)
 					{
+						Globals.achievementDetails = achievementDetails;
 						Messenger.Broadcast(Events.REMOVE_LOADING_SCREEN);
 						Globals.coin_Count = int.Parse (Globals.achievementDetails.useraccount [0].coin);
 						FkHomeUI._instance.PlayCoinAnimation ("+" + amount_Text.text);
@@ -88,18 +89,19 @@ public class RecordMenuItem : MonoBehaviour {
 					}
 					else
 					{
-						FKManager.Instance.ShowErrorPopup(Globals.achievementDetails.responseMsg);
+						FKManager.Instance.ShowErrorPopup(achievementDetails.responseMsg);
 					}
 				}
 				else
 				{
-					FKManager.Instance.ShowErrorPopup(Globals.userDetailHomeScreen.responseMsg);
+					FKManager.Instance.ShowErrorPopup("Something went wrong.");
 				}
 			}
 			else
 			{
-				FKManager.Instance.ShowErrorPopup(Globals.userDetailHomeScreen.responseMsg);
+				FKManager.Instance.ShowErrorPopup("Something went wrong.");
 			}
+			www.Dispose();
 		}
 }
 }

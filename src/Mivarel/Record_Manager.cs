@@ -39,7 +39,7 @@ public class Record_Manager : MonoBehaviour {
 					 o =(GameObject)Instantiate (Resources.Load ("Prefabs/RecordPrefeab")) as GameObject;
 
 				}
-				o.name = "club_" + i + 1;
+				o.name = "club_" + (i + 1);
 				o.transform.parent = recordParent.transform;
 				o.transform.localScale = Vector3.one;
 				o.transform.localPosition = new Vector3 (0, 0, 0);

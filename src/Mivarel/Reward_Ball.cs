@@ -120,6 +120,7 @@ namespace Mivarel
         {
             if (this.gameObject.GetComponent<Rigidbody>().IsSleeping())
             {
+                kickBall = false;
                 if (this.gameObject.transform.position.z >= -12.5f)
                 {
                     rewardAmount = rewardCoinCenter;
@@ -195,7 +196,7 @@ namespace Mivarel
             FKManager.Instance.ShowLoadingScreen();
             DailyRewardSet dr = new DailyRewardSet();
             dr.reward_coins = int.Parse(rewardAmount);
-            string url = "http://203.0.113.10/rewards.json";
+            string url = "https://203.0.113.10/rewards.json";
             UnityWebRequest _request = UnityWebRequest.Post(url, string.Empty);
             _request.uploadHandler = (UploadHandler)new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(JsonUtility.ToJson(dr)));
             _request.SetRequestHeader("AUTHTOKEN", Globals.userIDToken);
@@ -204,12 +205,18 @@ namespace Mivarel
             yield return _request.SendWebRequest();
 
             if (_request.isNetworkError || _request.isHttpError)
+            {
                 Debug.Log(_request.error);
+                FKManager.Instance.ShowErrorPopup("Something went wrong.");
+            }
+            else if (_request.downloadHandler.text.Contains(Constants.RESPONSE_ERROR))
+                FKManager.Instance.BacktoNativeSignOut();
             else
             {
                 Globals.isBackFromRewadScene = true;
                 FKManager.Instance.ChangeScene(GameScenes.FKHome);
             }
+            _request.Dispose();
         }
     }
 

@@ -122,21 +122,21 @@ namespace Mivarel
                     Destroy(moneyScrollViewContent.transform.GetChild(i).gameObject);
                 }
             }
-            else if(treatmentScrollViewContent.transform.childCount > 0)
+            if(treatmentScrollViewContent.transform.childCount > 0)
             {
                 for (var i = 0; i < treatmentScrollViewContent.transform.childCount; i++)
                 {
                     Destroy(treatmentScrollViewContent.transform.GetChild(i).gameObject);
                 }
             }
-            else if(moralScrollViewContent.transform.childCount > 0)
+            if(moralScrollViewContent.transform.childCount > 0)
             {
                 for (var i = 0; i < moralScrollViewContent.transform.childCount; i++)
                 {
                     Destroy(moralScrollViewContent.transform.GetChild(i).gameObject);
                 }
             }
-           else if (restScrollViewContent.transform.childCount > 0)
+           if (restScrollViewContent.transform.childCount > 0)
             {
                 for (var i = 0; i < restScrollViewContent.transform.childCount; i++)
                 {

@@ -1,5 +1,6 @@
-// Stand-in for the Mivarel game's HTTP server (http://203.0.113.10): answers, on 127.0.0.1, the
-// requests the scripts send (reached through the http_proxy setting, so in proxy form), in the
+// Stand-in for the Mivarel game's HTTP server (https://203.0.113.10): answers, on 127.0.0.1, the
+// requests the scripts send (reached through the https_proxy setting, so in a CONNECT tunnel, see
+// HttpsTunnel; plain http ones through http_proxy, in proxy form), in the
 // <hash> XML or text the scripts parse, computed from the request and the in-memory GameState.
 using System;
 using System.Collections.Generic;
@@ -45,6 +46,7 @@ namespace GameServer
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             url ??= builder.Configuration["urls"] ?? "http://127.0.0.1:5080";
             builder.WebHost.UseUrls(url);
+            builder.WebHost.ConfigureKestrel(k => k.ConfigureEndpointDefaults(listen => listen.Use(next => connection => HttpsTunnel.Open(connection, next))));
             builder.Services.AddSingleton(GameState.Load(dataFile ?? builder.Configuration["data"]));
             var app = builder.Build();
             var state = app.Services.GetRequiredService<GameState>();

@@ -7,7 +7,8 @@ namespace GameServer
         public static void Main(string[] args)
         {
             var app = GameServerHost.Build(args);
-            app.Lifetime.ApplicationStarted.Register(() => System.Console.WriteLine("Mivarel game server stand-in listening on " + string.Join(", ", app.Urls)));
+            app.Lifetime.ApplicationStarted.Register(() => System.Console.WriteLine("Mivarel game server stand-in listening on " + string.Join(", ", app.Urls)
+                + "; its https certificate: " + HttpsTunnel.CertificateFile));
             app.Run();
         }
     }

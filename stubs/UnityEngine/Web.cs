@@ -1,7 +1,9 @@
 // Stand-in for Unity's web classes (UnityEngine.WWW, WWWForm, UnityEngine.Networking): only what the Mivarel scripts call.
-// Requests are real. http(s) goes only through the proxy named by the http_proxy (or HTTP_PROXY) setting, read at
-// request time; with none set nothing is sent and a network error is reported. file:// URLs and absolute paths read
-// the file. A request is done once its answer (or failure) has arrived and at least one frame has passed.
+// Requests are real. http goes only through the proxy named by the http_proxy (or HTTP_PROXY) setting, https only
+// through the one named by https_proxy (or HTTPS_PROXY), read at request time; with none set nothing is sent and a
+// network error is reported. https checks the server's certificate and name, as Unity does; a certificate that the
+// system does not know is trusted when the standard SSL_CERT_FILE setting names a PEM file that holds it. file:// URLs
+// and absolute paths read the file. A request is done once its answer (or failure) has arrived and at least one frame has passed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,6 +11,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -73,11 +77,12 @@ namespace UnityEngine
 
         async Task Send(Uri uri, string method, byte[] body, List<KeyValuePair<string, string>> headers, string defaultContentType)
         {
-            string proxy = Environment.GetEnvironmentVariable("http_proxy");
-            if (string.IsNullOrWhiteSpace(proxy)) proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
-            if (string.IsNullOrWhiteSpace(proxy)) { Fail("Cannot connect to destination host: no http_proxy is set"); return; }
+            string setting = uri.Scheme + "_proxy";
+            string proxy = Environment.GetEnvironmentVariable(setting);
+            if (string.IsNullOrWhiteSpace(proxy)) proxy = Environment.GetEnvironmentVariable(setting.ToUpperInvariant());
+            if (string.IsNullOrWhiteSpace(proxy)) { Fail("Cannot connect to destination host: no " + setting + " is set"); return; }
 
-            using var handler = new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true };
+            using var handler = new HttpClientHandler { Proxy = new WebProxy(proxy), UseProxy = true, ServerCertificateCustomValidationCallback = Trusted };
             using var client = new HttpClient(handler);
             using var request = new HttpRequestMessage(new HttpMethod(method), uri);
             if (body != null)
@@ -107,6 +112,18 @@ namespace UnityEngine
             bytes = memory.ToArray();
             status = (long)response.StatusCode;
             if (status >= 400) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+        }
+
+        static bool Trusted(HttpRequestMessage request, X509Certificate2 certificate, X509Chain chain, SslPolicyErrors errors)
+        {
+            if (errors == SslPolicyErrors.None) return true;
+            string file = Environment.GetEnvironmentVariable("SSL_CERT_FILE");
+            if (errors != SslPolicyErrors.RemoteCertificateChainErrors || string.IsNullOrEmpty(file) || !File.Exists(file)) return false;
+            using var custom = new X509Chain();
+            custom.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+            custom.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+            custom.ChainPolicy.CustomTrustStore.ImportFromPemFile(file);
+            return custom.Build(certificate);
         }
     }
 

@@ -62,6 +62,11 @@ namespace Mivarel.Tests
                 EngineHost.Step();
                 Assert.Equal(0, list.content.transform.childCount);
             }
+            foreach (var list in lists)
+                list.create();
+            shop.DestroyAllPrefab();
+            EngineHost.Step();
+            Assert.All(lists, list => Assert.Equal(0, list.content.transform.childCount));
         }
 
         static SquadPlayer Player(string id, string role, string endurance) => new SquadPlayer

@@ -150,20 +150,25 @@ namespace Mivarel.Tests
         }
 
         [Theory]
-        [InlineData(false, 0, Constants.NOINTERNET)]
-        [InlineData(true, 2, "This achievement is still locked.")]
-        public void CollectingARecordRefused(bool online, int index, string message)
+        [InlineData(false, 0, Token, Constants.NOINTERNET)]
+        [InlineData(true, 2, Token, "This achievement is still locked.")]
+        [InlineData(true, 0, null, "Something went wrong.")] // no token: the server's 501 text is no achievement list
+        public void CollectingARecordRefused(bool online, int index, string token, string message)
         {
             if (!online) EngineHost.internetReachability = NetworkReachability.NotReachable;
             var item = Records()[index];
+            AchievementDetails shown = Globals.achievementDetails;
             int coins = ServerCoins;
+            Globals.userIDToken = token;
 
             item.CollectRecord();
             Assert.Equal(online, EngineHost.pendingWebRequests > 0);
             Wait(() => Popup != null);
             Assert.Equal(message, Popup);
+            Assert.False(fk.loadingScreen.activeSelf);
             Assert.True(item.collectButton.activeSelf);
             Assert.Equal(coins, ServerCoins);
+            Assert.Same(shown, Globals.achievementDetails);
         }
 
         // H4
@@ -365,6 +370,34 @@ namespace Mivarel.Tests
             EngineHost.RunFor(3f);
             Assert.True(ball.popUpScreen.activeSelf);
             Assert.Equal(text, ball.textPopUpScreen.text);
+            ball.popUpScreen.SetActive(false);
+            EngineHost.RunFor(3f);
+            Assert.False(ball.popUpScreen.activeSelf); // shown once, also for a ball that stops on its own
+        }
+
+        [Theory]
+        [InlineData(Token, false)] // no https_proxy: the post fails
+        [InlineData(null, true)]   // no token: the server's 501 signs out
+        public void DailyRewardNotPosted(string token, bool signedOut)
+        {
+            EngineHost.RegisterScene("FKHome", () => new GameObject("FKHomeScreen"));
+            var (ball, _) = RewardScene("Back");
+            Kick();
+            EngineHost.RunFor(3f);
+            Globals.userIDToken = token;
+            string proxy = Environment.GetEnvironmentVariable("https_proxy");
+            if (!signedOut) Environment.SetEnvironmentVariable("https_proxy", null);
+            try
+            {
+                ball.PopUpCloseButton();
+                Wait(() => signedOut ? EngineHost.quitRequested : Popup != null);
+            }
+            finally { Environment.SetEnvironmentVariable("https_proxy", proxy); }
+            Assert.Equal(signedOut ? null : "Something went wrong.", Popup);
+            Assert.Equal(signedOut, fk.loadingScreen.activeSelf);
+            EngineHost.Step();
+            Assert.Null(GameObject.Find("FKHomeScreen"));
+            Assert.True(ball.popUpScreen.activeSelf);
         }
     }
 }

@@ -96,6 +96,17 @@ namespace Mivarel.Tests
         }
 
         [Fact]
+        public void LeagueScreenWithoutLeaguesOffersNoContinue()
+        {
+            Globals.tournamentDetails = new TournamentDetails { allLeagues = new List<LeagueData>() };
+            var continueButton = new GameObject("Continue");
+            var changer = TestScene.Make<LeagueChanger>("LeagueScreen", c => { c.leagueParent = new GameObject("Leagues"); c.Countinue_Btn = continueButton; });
+            EngineHost.Step();
+            changer.RightKeyPressed();
+            Assert.False(continueButton.activeSelf);
+        }
+
+        [Fact]
         public void ClubSelectionHighlightsByKeysAndClicksAndOffersOnlyShownClubs()
         {
             ClubData Club(string id, bool shown) => new ClubData { clubID = id, clubName = id + " FC", isClubShow = shown };
@@ -135,6 +146,12 @@ namespace Mivarel.Tests
             Highlighted(0, true);
             handler.LeftKeyPressed();
             Highlighted(2, false);
+
+            handler.gameObject.SetActive(false);
+            Globals.selectedLeague = new LeagueData { allClubs = new List<ClubData>() };
+            handler.gameObject.SetActive(true); // a league without clubs: nothing to select
+            handler.LeftKeyPressed();
+            Assert.False(select.activeSelf);
         }
     }
 }
