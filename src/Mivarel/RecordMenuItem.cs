@@ -94,12 +94,12 @@ public class RecordMenuItem : MonoBehaviour {
 				}
 				else
 				{
-					FKManager.Instance.ShowErrorPopup("Something went wrong.");
+					FKManager.Instance.ShowErrorPopup(Constants.ERROR_SOMETINGWRONG);
 				}
 			}
 			else
 			{
-				FKManager.Instance.ShowErrorPopup("Something went wrong.");
+				FKManager.Instance.ShowErrorPopup(Constants.ERROR_SOMETINGWRONG);
 			}
 			www.Dispose();
 		}

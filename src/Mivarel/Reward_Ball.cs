@@ -207,7 +207,7 @@ namespace Mivarel
             if (_request.isNetworkError || _request.isHttpError)
             {
                 Debug.Log(_request.error);
-                FKManager.Instance.ShowErrorPopup("Something went wrong.");
+                FKManager.Instance.ShowErrorPopup(Constants.ERROR_SOMETINGWRONG);
             }
             else if (_request.downloadHandler.text.Contains(Constants.RESPONSE_ERROR))
                 FKManager.Instance.BacktoNativeSignOut();
