@@ -35,7 +35,6 @@ namespace Mivarel.Tests
 
         static TextMeshProUGUI Text(string name) => TestScene.Make<TextMeshProUGUI>(name);
 
-        // H6
         [Fact]
         public void ErrorPopupOpensWithItsTextOverTheLoadingScreenAndCloses()
         {
@@ -53,7 +52,7 @@ namespace Mivarel.Tests
             Assert.False(popup.gameObject.activeSelf);
         }
 
-        // H6, I2: the manager lives across scenes; Cleanup keeps its listener and drops the destroyed scene script's.
+        // The manager lives across scenes; Cleanup keeps its listener and drops the destroyed scene script's.
         [Fact]
         public void LoadingScreenClosesOnRemoveEventAfterASceneChange()
         {
@@ -105,7 +104,6 @@ namespace Mivarel.Tests
                 Assert.Equal(Constants.ERROR_BUYLOCKEDLEAGUE, manager.errorPopup.msg_Text.text);
         }
 
-        // H1
         [Fact]
         public void TopBarShowsTheCountsAndHomeScreenOpens()
         {
@@ -150,7 +148,6 @@ namespace Mivarel.Tests
             Assert.Equal(new[] { true, false, false }, Shown());
         }
 
-        // H5
         [Fact]
         public void SettingsReadStoreAndSwitchTheSound()
         {
@@ -195,7 +192,6 @@ namespace Mivarel.Tests
             Assert.True(Screen.fullScreen);
         }
 
-        // I1
         static (List<string> events, List<string> texts) ListenToDownloads()
         {
             var events = new List<string>();
@@ -255,31 +251,29 @@ namespace Mivarel.Tests
             Assert.Equal(sceneLoaded, EngineHost.StepUntil(() => events.Contains("complete squad"), 1f));
         }
 
-        // I2
         [Fact]
         public void BroadcastsReachTheListenersOfTheirArguments()
         {
             Assert.Null(GameObject.Find("MessengerHelper"));
             var heard = new List<string>();
             System.Action none = () => heard.Add("none");
-            Messenger.AddListener("I2.none", none);
+            Messenger.AddListener("Test.none", none);
             Assert.NotNull(GameObject.Find("MessengerHelper"));
-            Messenger.AddListener<Tactics>("I2.one", t => heard.Add("one " + t));
-            Messenger.AddListener<string, int>("I2.two", (a, b) => heard.Add("two " + a + b));
-            Messenger.AddListener<string, int, bool>("I2.three", (a, b, c) => heard.Add("three " + a + b + c));
+            Messenger.AddListener<Tactics>("Test.one", t => heard.Add("one " + t));
+            Messenger.AddListener<string, int>("Test.two", (a, b) => heard.Add("two " + a + b));
+            Messenger.AddListener<string, int, bool>("Test.three", (a, b, c) => heard.Add("three " + a + b + c));
 
-            Messenger.Broadcast("I2.nobody");
-            Messenger.Broadcast("I2.none");
-            Messenger.Broadcast("I2.one", Tactics.Attacking);
-            Messenger.Broadcast("I2.two", "a", 2);
-            Messenger.Broadcast("I2.three", "b", 3, true);
-            Messenger.RemoveListener("I2.none", none);
-            Messenger.Broadcast("I2.none");
+            Messenger.Broadcast("Test.nobody");
+            Messenger.Broadcast("Test.none");
+            Messenger.Broadcast("Test.one", Tactics.Attacking);
+            Messenger.Broadcast("Test.two", "a", 2);
+            Messenger.Broadcast("Test.three", "b", 3, true);
+            Messenger.RemoveListener("Test.none", none);
+            Messenger.Broadcast("Test.none");
 
             Assert.Equal(new[] { "none", "one Attacking", "two a2", "three b3True" }, heard);
         }
 
-        // I3
         [Fact]
         public void ServerAnswersAreReadIntoTheirHashClasses()
         {

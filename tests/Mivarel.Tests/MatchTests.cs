@@ -9,7 +9,7 @@ using KeeperState = Mivarel.GoalKeeper.GoalKeeper_State;
 
 namespace Mivarel.Tests
 {
-    /// <summary>The match (jobs M1 to M7) on the example's match scene and squad (example/data/my_team.xml).</summary>
+    /// <summary>The match on the example's match scene and squad (example/data/my_team.xml).</summary>
     public class MatchTests
     {
         public MatchTests()

@@ -8,7 +8,7 @@ using static Mivarel.Tests.TestScene;
 
 namespace Mivarel.Tests
 {
-    /// <summary>The jobs that talk to the game server: F3 locked league, H2 records, H4 coin pack, H7 profile, R1 daily reward.</summary>
+    /// <summary>What talks to the game server: the locked league, records, a coin pack, the player profile and the daily reward.</summary>
     public class ServerJobTests : IClassFixture<ServerFixture>
     {
         const string Token = "mivarel-demo-token";
@@ -46,7 +46,7 @@ namespace Mivarel.Tests
         string Popup => fk.errorPopup.gameObject.activeSelf ? fk.errorPopup.msg_Text.text : null;
         int ServerCoins => server.Read(s => s.Manager.Coins);
 
-        // F3: the league screen (LeagueChanger's list under leagueHead) moved to league `no`, whose lock is tapped to open the locked league screen.
+        // The league screen (LeagueChanger's list under leagueHead) moved to league `no`, whose lock is tapped to open the locked league screen.
         LocakedLeagueHandler LockedLeague(int no, out InitialFlowManager flow, out GameObject head)
         {
             LeagueData League(string id, string name, int price, params string[] clubs) => new LeagueData { leagueID = id, leagueName = name, price = price,
@@ -116,7 +116,7 @@ namespace Mivarel.Tests
             Assert.Equal(locked, server.Read(s => s.League(id).Locked));
         }
 
-        // H2: the records screen lists Globals.achievementDetails when it opens.
+        // The records screen lists Globals.achievementDetails when it opens.
         RecordMenuItem[] Records()
         {
             Achievement A(string id, string name, string reward, int points, int required, bool unlocked, bool redeemed) => new Achievement { id = id, heading = name,
@@ -171,7 +171,6 @@ namespace Mivarel.Tests
             Assert.Same(shown, Globals.achievementDetails);
         }
 
-        // H4
         [Fact]
         public void CoinPackIsAddedOnlyWhenPaid()
         {
@@ -196,7 +195,7 @@ namespace Mivarel.Tests
             Assert.False(fk.loadingScreen.activeSelf);
         }
 
-        // H7: the profile screen, hidden until FkHomeUI opens it, among the home screens.
+        // The profile screen, hidden until FkHomeUI opens it, among the home screens.
         PlayerProfileData ProfileScreen(GameObject squadScreen = null)
         {
             var screen = new GameObject("PlayerProfileScreen");
@@ -294,7 +293,7 @@ namespace Mivarel.Tests
             Assert.Equal(Constants.FULLENDURANCE, Popup);
         }
 
-        // R1: the reward scene: camera behind the ball looking down at it, a target named `target` just in front of it.
+        // The reward scene: camera behind the ball looking down at it, a target named `target` just in front of it.
         (Reward_Ball ball, GameObject instructions) RewardScene(string target, float z = -20)
         {
             Globals.dailyRewardDetail = new DailyRewardDetail { minCenterGoal = 10, maxCenterGoal = 11, minCornerGoal = 30, maxCornerGoal = 31 };
