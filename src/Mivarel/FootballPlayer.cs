@@ -213,7 +213,7 @@ namespace Mivarel
 		{
 			playerName = playerData.knownName;
 
-			string[] result = ((string)playerData.knownName).Split (' ');
+			string[] result = playerData.knownName.Split (' ');
 			if (result.Length < 2) {
 				playerName = result [0];
 			} else {

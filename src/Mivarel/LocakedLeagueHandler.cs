@@ -37,7 +37,7 @@ public class LocakedLeagueHandler : MonoBehaviour
 			for (int i = 0; i < Globals.tournamentDetails.allLeagues [_no].allClubs.Count; i++) {
 				GameObject o;
 				try{
-					o = Instantiate(lockedclubPrefab) as GameObject;
+					o = Instantiate(lockedclubPrefab);
 				}catch(System.Exception){
 					o = Instantiate (Resources.Load ("Prefabs/LockedClubMenuItem")) as GameObject;
 				}

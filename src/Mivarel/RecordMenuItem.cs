@@ -23,7 +23,7 @@ public class RecordMenuItem : MonoBehaviour {
 			discription_Text.text = _record.allAchievement [_index].description;
 			amount_Text.text = _record.allAchievement [_index].amount;
 			int value = Mathf.Min(_record.allAchievement [_index].currentPoints, _record.allAchievement [_index].pointsRequired);
-			progress_Image.fillAmount =(float)value/ (float)_record.allAchievement [_index].pointsRequired;
+			progress_Image.fillAmount =(float)value/ _record.allAchievement [_index].pointsRequired;
 			progress_Text.text = value+"/"+ _record.allAchievement [_index].pointsRequired;
 			if (_record.allAchievement [_index].unlockStatus) {
 				lockObject.SetActive (false);

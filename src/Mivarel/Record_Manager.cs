@@ -33,10 +33,10 @@ public class Record_Manager : MonoBehaviour {
 			for (int i = 0; i < Globals.achievementDetails.allAchievement.Count; i++) {
 				GameObject o;
 				try{
-					 o = Instantiate(recordPrefab) as GameObject;
+					 o = Instantiate(recordPrefab);
 
 				}catch(System.Exception){
-					 o =(GameObject)Instantiate (Resources.Load ("Prefabs/RecordPrefeab")) as GameObject;
+					 o = Instantiate (Resources.Load ("Prefabs/RecordPrefeab")) as GameObject;
 
 				}
 				o.name = "club_" + (i + 1);

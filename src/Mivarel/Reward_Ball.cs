@@ -198,7 +198,7 @@ namespace Mivarel
             dr.reward_coins = int.Parse(rewardAmount);
             string url = "https://203.0.113.10/rewards.json";
             UnityWebRequest _request = UnityWebRequest.Post(url, string.Empty);
-            _request.uploadHandler = (UploadHandler)new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(JsonUtility.ToJson(dr)));
+            _request.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(JsonUtility.ToJson(dr)));
             _request.SetRequestHeader("AUTHTOKEN", Globals.userIDToken);
             _request.SetRequestHeader("Accept", "application/mivarel.com; version=1");
             _request.SetRequestHeader("Content-type", "application/json");

@@ -30,7 +30,7 @@ namespace Mivarel
 				float posX = radius * Mathf.Cos(ang);
 				float posZ = radius * Mathf.Sin(ang);
 
-                GameObject SlicePiece = Instantiate(stadiumSlice, // Original game object
+                Instantiate(stadiumSlice, // Original game object
 				                                    new Vector3(posX, 0f, -posZ), // Position
 				                                    Quaternion.Euler(0f, ang * Mathf.Rad2Deg, 0f)); // Rotation
 
