@@ -87,7 +87,7 @@ namespace Mivarel
             {
                 for(int i=0; i < ClubObject.Count;i++)
                 {
-                    ClubObject[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    ClubObject[i].transform.localScale = Vector3.one;
                     ClubObject[i].transform.Find("Shine").gameObject.SetActive(false);
                 }
                 ClubObject[currentClubNo].transform.localScale = ScaleSize;
@@ -102,7 +102,7 @@ namespace Mivarel
                 btn.SetActive(Globals.selectedLeague.allClubs[currentClubNo].isClubShow);
                 for (int i = 0; i < ClubObject.Count; i++)
                 {
-                    ClubObject[i].transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                    ClubObject[i].transform.localScale = Vector3.one;
                     ClubObject[i].transform.Find("Shine").gameObject.SetActive(false);
                 }
                 ClubObject[currentClubNo].transform.localScale = ScaleSize;
@@ -135,7 +135,7 @@ namespace Mivarel
                 obj.GetComponent<ClubMenuItem>().SetClubData(Globals.selectedLeague.allClubs[i], i);
                 obj.name = Globals.selectedLeague.allClubs[i].clubName;
                 obj.transform.parent = clubParent.transform;
-                obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+                obj.transform.localScale = Vector3.one;
                 ClubObject.Add(obj);
                 
 

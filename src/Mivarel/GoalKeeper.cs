@@ -25,7 +25,7 @@ namespace Mivarel
         private float timeToRemove = 0.2f;
         private float YForceFactor = 1300f;
         private float speedFactor = 8f;
-        public float stamina = 32f*2;
+        public float stamina = STAMINA_DIVIDER;
 
         public enum GoalKeeper_State
         {
@@ -57,7 +57,7 @@ namespace Mivarel
         {
             jersyNumber.transform.eulerAngles = new Vector3(90, 0, 0);
             stamina += 2.0f * Time.deltaTime;
-            stamina = Mathf.Clamp(stamina,1,32*2);
+            stamina = Mathf.Clamp(stamina,1,STAMINA_DIVIDER);
 
             switch (state)
             {
@@ -70,7 +70,7 @@ namespace Mivarel
                         //Move X
                         if (transitionTimer < 0.5f)
                         {
-                            float along_X = Mathf.Clamp(stamina / (32f * 2), 0.5f, 1);
+                            float along_X = Mathf.Clamp(stamina / STAMINA_DIVIDER, STAMINA_MIN, STAMINA_MAX);
                             transform.position -= transform.right * speedFactor * Time.deltaTime * along_X;
                         }
                         if (transitionTimer > 1.0f)
@@ -90,7 +90,7 @@ namespace Mivarel
                         //Move X
                         if (transitionTimer < 0.5f)
                         {
-                            float along_X = Mathf.Clamp(stamina / (32f * 2), 0.5f, 1);
+                            float along_X = Mathf.Clamp(stamina / STAMINA_DIVIDER, STAMINA_MIN, STAMINA_MAX);
                             transform.position += transform.right * speedFactor * Time.deltaTime * along_X;
                         }
                         if (transitionTimer > 1.0f)
@@ -272,7 +272,7 @@ namespace Mivarel
 
                         transform.Rotate(0, angle * 10, 0);
 
-                        float along_Z = Mathf.Clamp(stamina / (32f*2), 0.5f, 1);
+                        float along_Z = Mathf.Clamp(stamina / STAMINA_DIVIDER, STAMINA_MIN, STAMINA_MAX);
                         transform.position += transform.forward * speedFactor * Time.deltaTime* along_Z;
                         break;
                     }
@@ -282,7 +282,7 @@ namespace Mivarel
                         Vector3 localTarget = transform.InverseTransformPoint(initial_Position);
 
                         transform.LookAt(initial_Position);
-                        float along_Z = Mathf.Clamp(stamina / (32f * 2), 0.5f, 1);
+                        float along_Z = Mathf.Clamp(stamina / STAMINA_DIVIDER, STAMINA_MIN, STAMINA_MAX);
                         transform.position += transform.forward * Mathf.Min(speedFactor * Time.deltaTime * along_Z, localTarget.magnitude);
 
                         if (localTarget.magnitude < 0.1f)

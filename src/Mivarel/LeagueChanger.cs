@@ -106,8 +106,8 @@ namespace Mivarel
                 obj.GetComponent<LeagueMenuItem>().SetLeagueData(Globals.tournamentDetails.allLeagues[i], i);
                 obj.name = Globals.tournamentDetails.allLeagues[i].leagueID;
                 obj.transform.parent = leagueParent.transform;
-                obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-                obj.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
+                obj.transform.localScale = Vector3.one;
+                obj.transform.localPosition = Vector3.zero;
                 selectLeague.Add(obj);
             }
             ShowByDefaultLeagueSelection();

@@ -108,7 +108,7 @@ public class LocakedLeagueHandler : MonoBehaviour
 			//bodydata
 			byte[] rawData = form.data;
 
-			string url = "https://203.0.113.10/managers/purchase_league.json";
+			string url = Constants.URL_LEAGUEBUY;
 
 			WWW www = new WWW(url, rawData, headers);
 			yield return www;

@@ -456,7 +456,7 @@ namespace Mivarel
 
                             footBall.gameObject.GetComponent<Rigidbody>().isKinematic = false;
 
-                            Vector3 DirAndSpeed = (candidateToTakeKick.transform.forward * 70f * 1.2f) + new Vector3(0f, UnityEngine.Random.Range(100, 150), 0f);
+                            Vector3 DirAndSpeed = (candidateToTakeKick.transform.forward * FootballPlayer.MAX_KICK_FORCE * FootballPlayer.PASS_FORCE_MULTIPLIER) + new Vector3(0f, UnityEngine.Random.Range(100, 150), 0f);
                             DirAndSpeed *= 40f;
 
                             footBall.gameObject.GetComponent<Rigidbody>().AddForce(DirAndSpeed);

@@ -283,7 +283,7 @@ namespace Mivarel
             headers.Add("Accept", "application/mivarel.com; version=1");
 
             byte[] rawData = form.data;
-            string url = "https://203.0.113.10/players/update_player_endurance.json";
+            string url = Constants.URL_GETPLAYERENDURANCE;
             WWW www = new WWW(url, rawData, headers);
             yield return www;
 

@@ -66,7 +66,7 @@ public class RecordMenuItem : MonoBehaviour {
 			//bodydata
 			byte[] rawData = form.data;
 
-			string url = "https://203.0.113.10/managers/redeem_achievement.json";
+			string url = Constants.URL_ACHIEVEMENTREDEEM;
 
 			WWW www = new WWW(url, rawData, headers);
 			yield return www;

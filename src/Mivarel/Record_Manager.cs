@@ -42,7 +42,7 @@ public class Record_Manager : MonoBehaviour {
 				o.name = "club_" + (i + 1);
 				o.transform.parent = recordParent.transform;
 				o.transform.localScale = Vector3.one;
-				o.transform.localPosition = new Vector3 (0, 0, 0);
+				o.transform.localPosition = Vector3.zero;
 				o.GetComponent<RecordMenuItem> ().SetScrennData (Globals.achievementDetails, i);
 			}
 		}

@@ -196,7 +196,7 @@ namespace Mivarel
             FKManager.Instance.ShowLoadingScreen();
             DailyRewardSet dr = new DailyRewardSet();
             dr.reward_coins = int.Parse(rewardAmount);
-            string url = "https://203.0.113.10/rewards.json";
+            string url = Constants.URL_SETREWARDVALUE;
             UnityWebRequest _request = UnityWebRequest.Post(url, string.Empty);
             _request.uploadHandler = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(JsonUtility.ToJson(dr)));
             _request.SetRequestHeader("AUTHTOKEN", Globals.userIDToken);
