@@ -58,9 +58,9 @@ namespace Mivarel
 
                     //RETRIEVE NEAREST CORNER
                     Vector3 ballPos = footBall.gameObject.transform.position;
-                    Vector3 temp0 = ballPos - downPosition.position;
-                    Vector3 temp1 = ballPos - upPosition.position;
-                        if (temp0.magnitude > temp1.magnitude)
+                    Vector3 fromDownPosition = ballPos - downPosition.position;
+                    Vector3 fromUpPosition = ballPos - upPosition.position;
+                        if (fromDownPosition.magnitude > fromUpPosition.magnitude)
                         matchManager.cornerSource = upPosition;
                     else
                         matchManager.cornerSource = downPosition;

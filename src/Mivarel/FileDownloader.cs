@@ -52,12 +52,12 @@ namespace Mivarel
 		{
 				
 			if (fileType == FileType.JSON) {
-				Coroutine CoROut = StartCoroutine (Download (fileName, fileType, path, downloadFromLocal, DownloadFromCache));
-				AllDownloadCoroutinesDict.Add (fileName + "_" + fileType.ToString (), CoROut);
+				Coroutine downloadCoroutine = StartCoroutine (Download (fileName, fileType, path, downloadFromLocal, DownloadFromCache));
+				AllDownloadCoroutinesDict.Add (fileName + "_" + fileType.ToString (), downloadCoroutine);
 				Globals.DownloadInProgress = true;
 			} else if (fileType == FileType.Bundle) {
-				Coroutine CoROut = StartCoroutine (Download (fileName, fileType, path, downloadFromLocal, DownloadFromCache));
-				AllDownloadCoroutinesDict.Add (fileName + "_" + fileType.ToString (), CoROut);
+				Coroutine downloadCoroutine = StartCoroutine (Download (fileName, fileType, path, downloadFromLocal, DownloadFromCache));
+				AllDownloadCoroutinesDict.Add (fileName + "_" + fileType.ToString (), downloadCoroutine);
 				Globals.DownloadInProgress = true;
 			} else
 				StartCoroutine (Download (fileName, fileType, path, downloadFromLocal, DownloadFromCache));

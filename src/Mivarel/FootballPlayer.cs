@@ -941,15 +941,15 @@ namespace Mivarel
 						
 
 						if (gameObject.CompareTag ("OpponentTeam") || gameObject.CompareTag ("HomeTeam")) {
-							var char1 = Strong;
-							var char2 = footBall.owner.GetComponent<FootballPlayer> ().Strong;
+							var myBaseStrong = Strong;
+							var ownerBaseStrong = footBall.owner.GetComponent<FootballPlayer> ().Strong;
 
 							if (gameObject.tag == "HomeTeam") {
-								myStrong = char1 + UnityEngine.Random.Range (0f, 0.5f);
-								oponentStrong = char2 + UnityEngine.Random.Range (0f, 0.3f);
+								myStrong = myBaseStrong + UnityEngine.Random.Range (0f, 0.5f);
+								oponentStrong = ownerBaseStrong + UnityEngine.Random.Range (0f, 0.3f);
 							} else if (gameObject.tag == "OpponentTeam") {
-								myStrong = char1 + UnityEngine.Random.Range (0f, 0.3f);
-								oponentStrong = char2 + UnityEngine.Random.Range (0f, 0.5f);
+								myStrong = myBaseStrong + UnityEngine.Random.Range (0f, 0.3f);
+								oponentStrong = ownerBaseStrong + UnityEngine.Random.Range (0f, 0.5f);
 							}
 
 

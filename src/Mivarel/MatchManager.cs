@@ -133,12 +133,12 @@ namespace Mivarel
             keeper_OppAI_Team = GameObject.FindGameObjectWithTag("GoalKeeper_Oponent");
             keeper_HomeTeam = GameObject.FindGameObjectWithTag("GoalKeeper");
 
-            int tmp = UnityEngine.Random.Range(0, 100);
-            if (tmp < 30)
+            int tacticsChance = UnityEngine.Random.Range(0, 100);
+            if (tacticsChance < 30)
             {
                 aiTeamTactics = Tactics.Balanced;
             }
-            else if (tmp >= 30 && tmp < 60)
+            else if (tacticsChance >= 30 && tacticsChance < 60)
             {
                 aiTeamTactics = Tactics.Defencive;
             }
@@ -751,17 +751,17 @@ namespace Mivarel
                             break;
 
                         case GamePlayState.KEEPER_WAIT_TO_COLLECT:
-                            Vector3 saveGoalPos2 = saveGoalPos.position;
-                            saveGoalPos2.z += UnityEngine.Random.Range(-8, 8);
-                            if (saveGoalPos2.z < -17)
+                            Vector3 newSaveGoalPos = saveGoalPos.position;
+                            newSaveGoalPos.z += UnityEngine.Random.Range(-8, 8);
+                            if (newSaveGoalPos.z < -17)
                             {
-                                saveGoalPos2.z = -17;
+                                newSaveGoalPos.z = -17;
                             }
-                            if (saveGoalPos2.z > 17)
+                            if (newSaveGoalPos.z > 17)
                             {
-                                saveGoalPos2.z = 17;
+                                newSaveGoalPos.z = 17;
                             }
-                            saveGoalPos.position = saveGoalPos2;
+                            saveGoalPos.position = newSaveGoalPos;
 
                             footBall.transform.position = saveGoalPos.position;
                             footBall.gameObject.GetComponent<Rigidbody>().isKinematic = true;
@@ -805,8 +805,8 @@ namespace Mivarel
                             {
                                 footBall.gameObject.GetComponent<Rigidbody>().isKinematic = false;
 
-                                float fltr = UnityEngine.Random.Range(6000f, 8500f);
-                                float fltr1 = UnityEngine.Random.Range(8000, 10000);
+                                float forwardForce = UnityEngine.Random.Range(6000f, 8500f);
+                                float upwardForce = UnityEngine.Random.Range(8000, 10000);
 
                                 if (Globals.isSoundOn)
                                 {
@@ -816,8 +816,8 @@ namespace Mivarel
 
 
 
-                                footBall.gameObject.GetComponent<Rigidbody>().AddForce(goalKeeper_CurrentlyActive.transform.forward * fltr + new Vector3(UnityEngine.Random.Range(-2000, 2000),
-                                                                               fltr1,
+                                footBall.gameObject.GetComponent<Rigidbody>().AddForce(goalKeeper_CurrentlyActive.transform.forward * forwardForce + new Vector3(UnityEngine.Random.Range(-2000, 2000),
+                                                                               upwardForce,
                                                                                0));
                             }
 
@@ -897,8 +897,8 @@ namespace Mivarel
                     }
                 }
 
-            GameObject player1 = SearchPlayerNearBall(homeTeamPlayers);
-            if (player1 != homeTeamBallFollowingPlayer)
+            GameObject nearestHomePlayer = SearchPlayerNearBall(homeTeamPlayers);
+            if (nearestHomePlayer != homeTeamBallFollowingPlayer)
             {
                 if (homeTeamBallFollowingPlayer != null)
                 {
@@ -906,12 +906,12 @@ namespace Mivarel
                     homeTeamBallFollowingPlayer.GetComponent<FootballPlayer>().isTargetReached = true;
                 }
 
-                homeTeamBallFollowingPlayer = player1;
+                homeTeamBallFollowingPlayer = nearestHomePlayer;
                 homeTeamBallFollowingPlayer.GetComponent<FootballPlayer>().isBallFollow = true;
             }
 
-            GameObject player2 = SearchPlayerNearBall(oppAITeamPlayers);
-            if (player2 != aiTeamBallFollowingPlayer)
+            GameObject nearestAIPlayer = SearchPlayerNearBall(oppAITeamPlayers);
+            if (nearestAIPlayer != aiTeamBallFollowingPlayer)
             {
                 if (aiTeamBallFollowingPlayer != null)
                 {
@@ -919,7 +919,7 @@ namespace Mivarel
                     aiTeamBallFollowingPlayer.GetComponent<FootballPlayer>().isTargetReached = true;
                 }
 
-                aiTeamBallFollowingPlayer = player2;
+                aiTeamBallFollowingPlayer = nearestAIPlayer;
                 aiTeamBallFollowingPlayer.GetComponent<FootballPlayer>().isBallFollow = true;
             }
 

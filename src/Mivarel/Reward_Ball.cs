@@ -12,16 +12,16 @@ namespace Mivarel
         float startTimeOnTouchInitial;
         Vector3 startPosTouch;
 
-        Vector3 directionToSwap;
-        Vector3 fp;
-        Vector3 lp;
+        Vector3 directionToSwipe;
+        Vector3 firstPosition;
+        Vector3 lastPosition;
         float powerSwipeBall;
         bool moveBall = true;
         Vector3 velocityBall;
         public Vector3[] randomBallPosition;
-        Vector3 dirToSwap;
-        Touch fp1;
-        Touch lp1;
+        Vector3 dirToSwipe;
+        Touch firstTouch;
+        Touch lastTouch;
         public GameObject popUpScreen;
         public TextMeshProUGUI textPopUpScreen;
 
@@ -73,12 +73,12 @@ namespace Mivarel
                     startPosTouch = Camera.main.ScreenToWorldPoint(startPosTouch);
                     endPostTouchMouse = Camera.main.ScreenToWorldPoint(endPostTouchMouse);
 
-                    float timeForSwap = endTimeOnTouch - startTimeOnTouchInitial;
-                    dirToSwap = (endPostTouchMouse - startPosTouch);
+                    float timeForSwipe = endTimeOnTouch - startTimeOnTouchInitial;
+                    dirToSwipe = (endPostTouchMouse - startPosTouch);
 
-                    float swipeDistance = dirToSwap.magnitude;
+                    float swipeDistance = dirToSwipe.magnitude;
 
-                    powerSwipeBall = swipeDistance / timeForSwap;
+                    powerSwipeBall = swipeDistance / timeForSwipe;
 
                     if (powerSwipeBall > 60)
                     {
@@ -87,7 +87,7 @@ namespace Mivarel
                     if (powerSwipeBall < 60)
                     {
                         moveBall = false;
-                        velocityBall = dirToSwap.normalized * powerSwipeBall;
+                        velocityBall = dirToSwipe.normalized * powerSwipeBall;
 
                         this.gameObject.GetComponent<Rigidbody>().velocity = velocityBall;
                     }
@@ -112,11 +112,11 @@ namespace Mivarel
             }
             if(oneTimeBallKicked && kickBall)
             {
-                CheckIfSheepIsStuck();
+                CheckIfBallIsStuck();
             }
         }
        
-        void CheckIfSheepIsStuck()
+        void CheckIfBallIsStuck()
         {
             if (this.gameObject.GetComponent<Rigidbody>().IsSleeping())
             {
